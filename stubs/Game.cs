@@ -54,7 +54,7 @@ public class Skills
     // A skill enters the list when first raised; each whole 1.0 gathered is one level, up to 100.
     public void RaiseSkill(SkillType type, float value)
     {
-        Skill skill = m_skillList.Find(s => s.m_info.m_skill == type);
+        Skill skill = Find(type);
         if (skill == null) m_skillList.Add(skill = new Skill { m_info = new SkillDef { m_skill = type } });
         skill.m_accumulator += value;
         while (skill.m_accumulator >= 1f && skill.m_level < 100f)
@@ -64,7 +64,9 @@ public class Skills
         }
     }
 
-    public float GetSkillLevel(SkillType type) => m_skillList.Find(s => s.m_info.m_skill == type)?.m_level ?? 0f;
+    public float GetSkillLevel(SkillType type) => Find(type)?.m_level ?? 0f;
+
+    private Skill Find(SkillType type) => m_skillList.Find(s => s.m_info.m_skill == type);
 }
 
 // No instance: no network session.

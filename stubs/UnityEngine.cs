@@ -46,6 +46,6 @@ namespace UnityEngine
 
     public static class Mathf
     {
-        public static int Clamp(int value, int min, int max) => Math.Min(Math.Max(value, min), max);
+        public static int Clamp(int value, int min, int max) => Math.Clamp(value, min, max);
     }
 }

@@ -123,9 +123,6 @@ namespace HeavyArmorSkill
             // Only the owning client adjusts stamina; other peers' copies of the player are left
             // alone.
             if (__instance == null || !__instance.IsOwner()) return;
-            // With a network session present, the refund is applied only where that side reports
-            // itself as server; with no session it always applies.
-            if (ZNet.instance != null && !ZNet.instance.IsServer()) return;
             // No refund once stamina has already hit zero.
             if (__instance.GetStamina() <= 0f) return;
 

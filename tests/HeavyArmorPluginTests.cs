@@ -51,11 +51,11 @@ public class HeavyArmorPluginTests
 
     [Theory]
     [InlineData(false, null, 100, 50, 90)]
-    [InlineData(true, false, 100, 50, 90)]
+    [InlineData(true, false, 100, 50, 92)]
     [InlineData(true, null, 10, 50, 0)]
     [InlineData(true, null, 100, 0, 90)]
     [InlineData(true, true, 100, 50, 92)]
-    public void RefundOnlyForOwnerServerStaminaAndLevel(bool owner, bool? server, float stamina, float level, float expected) =>
+    public void RefundForTheOwnerWithStaminaAndLevel(bool owner, bool? server, float stamina, float level, float expected) =>
         Assert.Equal(expected, StaminaAfterSpendingTen(owner, server, stamina, level), 3);
 
     static float StaminaAfterSpendingTen(bool owner, bool? server, float stamina, float level)

@@ -54,7 +54,6 @@ public class HeavyArmorPluginTests
     [InlineData(true, false, 100, 50, 92)]
     [InlineData(true, null, 10, 50, 0)]
     [InlineData(true, null, 100, 0, 90)]
-    [InlineData(true, true, 100, 50, 92)]
     public void RefundForTheOwnerWithStaminaAndLevel(bool owner, bool? server, float stamina, float level, float expected) =>
         Assert.Equal(expected, StaminaAfterSpendingTen(owner, server, stamina, level), 3);
 

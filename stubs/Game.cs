@@ -1,5 +1,5 @@
-// A plain stand-in for the game, in its global namespace: the player, its skills, the network session
-// and the console, with only what the plugin and its host call.
+// A plain stand-in for the game, in its global namespace: the player, its skills and the console,
+// with only what the plugin and its host call.
 using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
@@ -67,14 +67,6 @@ public class Skills
     public float GetSkillLevel(SkillType type) => Find(type)?.m_level ?? 0f;
 
     private Skill Find(SkillType type) => m_skillList.Find(s => s.m_info.m_skill == type);
-}
-
-// No instance: no network session.
-public class ZNet
-{
-    public static ZNet instance;
-    public bool m_isServer;
-    public bool IsServer() => m_isServer;
 }
 
 public class Console

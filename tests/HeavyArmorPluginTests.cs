@@ -47,23 +47,20 @@ public class HeavyArmorPluginTests
     public void SlowVerticalOrLightArmorDoesNotTrain(float x, float y, float armor) => Assert.Equal(0, LevelAfterRunning(x, y, armor));
 
     [Fact]
-    public void SpendingTenAtLevel50GivesBackTwo() => Assert.Equal(92, StaminaAfterSpendingTen(true, null, 100, 50), 3);
+    public void SpendingTenAtLevel50GivesBackTwo() => Assert.Equal(92, StaminaAfterSpendingTen(true, 100, 50), 3);
 
     [Theory]
-    [InlineData(false, null, 100, 50, 90)]
-    [InlineData(true, false, 100, 50, 92)]
-    [InlineData(true, null, 10, 50, 0)]
-    [InlineData(true, null, 100, 0, 90)]
-    public void RefundForTheOwnerWithStaminaAndLevel(bool owner, bool? server, float stamina, float level, float expected) =>
-        Assert.Equal(expected, StaminaAfterSpendingTen(owner, server, stamina, level), 3);
+    [InlineData(false, 100, 50, 90)]
+    [InlineData(true, 10, 50, 0)]
+    [InlineData(true, 100, 0, 90)]
+    public void RefundForTheOwnerWithStaminaAndLevel(bool owner, float stamina, float level, float expected) =>
+        Assert.Equal(expected, StaminaAfterSpendingTen(owner, stamina, level), 3);
 
-    static float StaminaAfterSpendingTen(bool owner, bool? server, float stamina, float level)
+    static float StaminaAfterSpendingTen(bool owner, float stamina, float level)
     {
-        ZNet.instance = server == null ? null : new ZNet { m_isServer = server.Value };
         var player = new Player { m_isOwner = owner, m_stamina = stamina };
         player.RaiseSkill(Type, level);
         player.UseStamina(10);
-        ZNet.instance = null;
         return player.GetStamina();
     }
 
